@@ -16,6 +16,7 @@ public static class Host
 		UnityEngine.Random.generator = seed == null ? new System.Random() : new System.Random(seed.Value);
 		PlayerPrefs.Open(prefs);
 		Engine.quit = false;
+		Engine.log.Clear();
 		Input.keys.Clear();
 		Input.acceleration = new Vector3();
 		Scenes.Register();

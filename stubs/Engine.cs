@@ -87,7 +87,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
-		public string tag { get { return gameObject.tag; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 
@@ -114,9 +113,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component { }
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool started;
 
@@ -310,7 +307,8 @@ namespace UnityEngine
 						continue;
 					Vector3 between = b.transform.position - a.transform.position;
 					float reach = a.radius * a.transform.localScale.x + b.radius * b.transform.localScale.x;
-					if (between.magnitude > reach + 0.01f)
+					float distance = between.magnitude;
+					if (distance > reach + 0.01f)
 						continue;
 					touching.Add((a, b));
 					bool entered = !contacts.Contains((a, b));
@@ -326,10 +324,9 @@ namespace UnityEngine
 					string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
 					a.gameObject.SendMessage(message, new Collision { gameObject = b.gameObject });
 					b.gameObject.SendMessage(message, new Collision { gameObject = a.gameObject });
-					float overlap = reach - between.magnitude;
-					if (overlap <= 0 || between.magnitude < 1e-6f)
+					if (distance >= reach || distance < 1e-6f)
 						continue;
-					Vector3 push = between.normalized * overlap;
+					Vector3 push = between * ((reach - distance) / distance);
 					if (a.rigidbody != null && b.rigidbody != null)
 						push = push / 2;
 					if (a.rigidbody != null)

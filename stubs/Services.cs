@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { Escape, Return }
+	public enum KeyCode { Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved }
 
 	public struct Touch
 	{
@@ -98,9 +98,9 @@ namespace UnityEngine
 		public static void Quit() { Engine.quit = true; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, MiddleCenter }
+	public enum TextAnchor { UpperCenter }
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleToFit }
 
 	public class GUIStyleState
 	{
