@@ -63,8 +63,8 @@ namespace UnityEngine
 		{
 			T c = new T { gameObject = this };
 			components.Add(c);
-			if (live && c is MonoBehaviour)
-				Engine.Send((MonoBehaviour)(object)c, "Awake", null);
+			if (live && c is MonoBehaviour b)
+				Engine.Send(b, "Awake", null);
 			return c;
 		}
 
