@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class HighScoresScript : MonoBehaviour
@@ -29,35 +27,30 @@ public class HighScoresScript : MonoBehaviour
 
     public virtual string GetHighScores()
     {
-        string str = null;
+        string scores = null;
         // Slot 1 is the highest score; each score is followed by a newline.
         for (int i = 1; i <= 10; i++)
-            str = (string)str + 
-                RuntimeServices.UnboxInt32(PlayerPrefs.GetInt("Score" + i.ToString())) + "\n";
-        return str;
+            scores += PlayerPrefs.GetInt("Score" + i.ToString()) + "\n";
+        return scores;
     }
 
     public virtual bool AddScore(int score)
     {
-        int num;
-        num = default(int);
-        bool flag = false;
+        bool enteredTable = false;
         // Insertion by carrying: when score beats a slot it takes it and the displaced value moves
         // on, so 550 into 1000..100 lands at Score6 and 100 drops off the end.
         for (int i = 1; i <= 10; i++)
         {
-            num = RuntimeServices.UnboxInt32(PlayerPrefs.GetInt(
-                String.Concat(new object[]{"Score", i.ToString()})));
-            if (score > num)
+            int slotScore = PlayerPrefs.GetInt("Score" + i.ToString());
+            if (score > slotScore)
             {
-                PlayerPrefs.SetInt(
-                    String.Concat(new object[] {"Score", i.ToString()}), score);
-                score = (int)num;
-                flag = true;
+                PlayerPrefs.SetInt("Score" + i.ToString(), score);
+                score = slotScore;
+                enteredTable = true;
             }
         }
         // True when the score entered the table at any slot.
-        return flag;
+        return enteredTable;
     }
 
     public virtual void Main()
