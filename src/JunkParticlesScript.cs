@@ -32,16 +32,14 @@ public class JunkParticlesScript : MonoBehaviour
     {
         // The object lives 3 seconds, then destroys itself.
         timeRemaining -= Time.deltaTime;
-        if (!(timeRemaining > 0))
+        if (timeRemaining <= 0)
             Destroy(gameObject);
         if (points > 0 || levelUp)
         {
             // Text fades at 0.55 alpha per second, so from full opacity it is almost invisible
             // when the object is destroyed.
-            float val = style.normal.textColor.a - 0.55f * Time.deltaTime;
             Color color = style.normal.textColor;
-            float val2;
-            color.a = val2 = val;
+            color.a -= 0.55f * Time.deltaTime;
             style.normal.textColor = color;
         }
     }
@@ -58,8 +56,7 @@ public class JunkParticlesScript : MonoBehaviour
 
     public virtual void SetTexture(object texture)
     {
-        Texture texture2 = (Texture)texture;
-        renderer.material.mainTexture = texture2;
+        renderer.material.mainTexture = (Texture)texture;
     }
 
     public virtual void OnGUI()
@@ -70,14 +67,13 @@ public class JunkParticlesScript : MonoBehaviour
             if (!((JunkSpawnerScript)spawner.GetComponent(typeof(JunkSpawnerScript)))
                 .IsPaused())
             {
-                Camera cam = Camera.main;
-                Vector3 vector = cam.WorldToScreenPoint(transform.position);
+                Vector3 screenPosition = Camera.main.WorldToScreenPoint(transform.position);
                 // Level Up is centred near the top; points follow the object, with y flipped
                 // because GUI space grows downward.
                 if (levelUp)
                     GUI.Label(new Rect(40, 60, Screen.width - 80, 20), "Level Up!", style);
                 else
-                    GUI.Label(new Rect(vector.x, Screen.height - vector.y, 20, 20),
+                    GUI.Label(new Rect(screenPosition.x, Screen.height - screenPosition.y, 20, 20),
                         points.ToString(),
                         style);
             }
