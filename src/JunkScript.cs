@@ -101,30 +101,28 @@ public class JunkScript : MonoBehaviour
 
     public virtual void Update()
     {
-        float num;
         // Once a piece is more than spawnDistance from the spawner the next piece is requested,
         // and only once per piece; the distance is squared, so 6 means about 2.45 units.
         if (isActive && !nextQueued)
         {
-            num = (spawner.transform.position - transform.position).sqrMagnitude;
-            if (!(num <= spawnDistance))
+            float sqrDistance = (spawner.transform.position - transform.position).sqrMagnitude;
+            if (sqrDistance > spawnDistance)
             {
                 nextQueued = true;
                 spawner.SendMessage("SpawnJunk");
             }
         }
-        int num2;
         // Swaps the current and alternate colour each time the timer runs out, while the piece is
         // still falling.
-        if (!(altTextureTimer <= 0))
+        if (altTextureTimer > 0)
         {
             altTextureTimer -= Time.deltaTime;
-            if (!(altTextureTimer > 0))
+            if (altTextureTimer <= 0)
             {
                 altTextureTimer = altTextureTimerLength;
-                num2 = textureType;
+                int previousTexture = textureType;
                 textureType = altTexture;
-                altTexture = num2;
+                altTexture = previousTexture;
                 SetupTexture();
             }
         }
@@ -136,19 +134,19 @@ public class JunkScript : MonoBehaviour
         // clear it at the end of this step.
         if (!isActive)
         {
-            int num = CheckForMatches();
-            if (num >= numTouchingForMatch)
+            int matchCount = CheckForMatches();
+            if (matchCount >= numTouchingForMatch)
             {
                 MakeMatchesDisappear();
                 // Score: 10 per piece plus 10 for each beyond the minimum, times the combo; with a
                 // minimum of 4, six pieces give 60 + 20 = 80 before the multiplier.
-                points = num * 10;
-                if (num > numTouchingForMatch)
-                    points = points + (num - numTouchingForMatch) * 10;
+                points = matchCount * 10;
+                if (matchCount > numTouchingForMatch)
+                    points += (matchCount - numTouchingForMatch) * 10;
                 points *= ((JunkSpawnerScript)spawner.GetComponent(typeof(JunkSpawnerScript)))
                     .GetComboMultiplier();
                 spawner.SendMessage("AwardPoints", points);
-                spawner.SendMessage("AwardMatches", num);
+                spawner.SendMessage("AwardMatches", matchCount);
             }
             if (deleteMe)
             {
@@ -268,14 +266,13 @@ public class JunkScript : MonoBehaviour
     {
         if (checkedForMatches || touchingMatches.length == 0)
             return 0;
-        int num2 = 1;
+        int count = 1;
         checkedForMatches = true;
-        foreach (object current in touchingMatches)
+        foreach (GameObject match in touchingMatches)
         {
-            GameObject match = (GameObject)current;
             try
             {
-                num2 += ((JunkScript)match.GetComponent(typeof(JunkScript)))
+                count += ((JunkScript)match.GetComponent(typeof(JunkScript)))
                     .CheckForMatches();
             }
             catch (Exception)
@@ -284,7 +281,7 @@ public class JunkScript : MonoBehaviour
                 return 0;
             }
         }
-        return num2;
+        return count;
     }
 
     public virtual void MakeMatchesDisappear()
@@ -293,9 +290,8 @@ public class JunkScript : MonoBehaviour
         if (!deleteMe)
         {
             deleteMe = true;
-            foreach (object current in touchingMatches)
+            foreach (GameObject match in touchingMatches)
             {
-                GameObject match = (GameObject)current;
                 ((JunkScript)match.GetComponent(typeof(JunkScript)))
                     .MakeMatchesDisappear();
             }
