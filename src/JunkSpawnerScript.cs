@@ -249,7 +249,7 @@ public class JunkSpawnerScript : MonoBehaviour {
 		GUI.Label(new Rect(10, 10, Screen.width - 20, Screen.height - 20), score.ToString(), style);			
 		float boxPadding = Screen.height / 14;
 		// Screen.height / 14 is integer division, so padding is truncated to whole pixels.
-		float buttonY = (float)(Screen.height / 2 - boxPadding);
+		float buttonY = Screen.height / 2 - boxPadding;
 		if (paused) {
 			float dist = Screen.height / 4;
 			// The quit confirmation is checked first because quitScreen and options can both be

@@ -68,7 +68,7 @@ public class MainMenuScript : MonoBehaviour {
 	public virtual void OnGUI() {
 		float boxPadding = Screen.height / 14;
 		float boxPaddingBuffered = boxPadding * 1.2f;
-		float buttonY = (float)(Screen.height / 2 - boxPadding);
+		float buttonY = Screen.height / 2 - boxPadding;
 		
 		if (currScreen == 0) {
 			GUI.Label(new Rect(0, 0, Screen.width, Screen.height), "Galaxy\nMatch", titleStyle);
@@ -123,29 +123,29 @@ public class MainMenuScript : MonoBehaviour {
 			if (currScreen == 2) {
 				// texWidth is passed as the image height; ScaleToFit keeps each image's
 				// proportions inside that box.
-				GUI.DrawTexture(new Rect(10, buttonY, (float)(Screen.width - 20), texWidth), tutorialTextures[0], ScaleMode.ScaleToFit);
-				GUI.Label(new Rect(10, otherY, (float)(Screen.width - 20), Screen.height), "ROTATE the planet by\nDRAGGING ONE FINGER\nacross the screen.", tutorialStyle);
+				GUI.DrawTexture(new Rect(10, buttonY, Screen.width - 20, texWidth), tutorialTextures[0], ScaleMode.ScaleToFit);
+				GUI.Label(new Rect(10, otherY, Screen.width - 20, Screen.height), "ROTATE the planet by\nDRAGGING ONE FINGER\nacross the screen.", tutorialStyle);
 			}
 			if (currScreen == 3) {
-				GUI.DrawTexture(new Rect(10, buttonY, (float)(Screen.width - 20), texWidth), tutorialTextures[1], ScaleMode.ScaleToFit);
-				GUI.Label(new Rect(10, otherY, (float)(Screen.width - 20), Screen.height), "MATCH 4 or more objects\nof the SAME COLOR to get points.\nTry to make one match trigger\nanother to get bonus points!", tutorialStyle);
+				GUI.DrawTexture(new Rect(10, buttonY, Screen.width - 20, texWidth), tutorialTextures[1], ScaleMode.ScaleToFit);
+				GUI.Label(new Rect(10, otherY, Screen.width - 20, Screen.height), "MATCH 4 or more objects\nof the SAME COLOR to get points.\nTry to make one match trigger\nanother to get bonus points!", tutorialStyle);
 			}
 			if (currScreen == 4) {
-				GUI.DrawTexture(new Rect(10, buttonY, (float)(Screen.width - 20), texWidth), tutorialTextures[2], ScaleMode.ScaleToFit);
-				GUI.Label(new Rect(10, otherY, (float)(Screen.width - 20), Screen.height), "METEORS destroy everything\nthey touch, but give less points\nthan matching colors.", tutorialStyle);
+				GUI.DrawTexture(new Rect(10, buttonY, Screen.width - 20, texWidth), tutorialTextures[2], ScaleMode.ScaleToFit);
+				GUI.Label(new Rect(10, otherY, Screen.width - 20, Screen.height), "METEORS destroy everything\nthey touch, but give less points\nthan matching colors.", tutorialStyle);
 			}
 			if (currScreen == 5) {
-				GUI.DrawTexture(new Rect(10, buttonY - boxPadding * 2, (float)(Screen.width - 20), texWidth), tutorialTextures[3], ScaleMode.ScaleToFit);
-				GUI.Label(new Rect(20, otherY, (float)(Screen.width - 40), Screen.height), "DROP OBJECTS FASTER\nby touching with 2 fingers.", tutorialStyle);
+				GUI.DrawTexture(new Rect(10, buttonY - boxPadding * 2, Screen.width - 20, texWidth), tutorialTextures[3], ScaleMode.ScaleToFit);
+				GUI.Label(new Rect(20, otherY, Screen.width - 40, Screen.height), "DROP OBJECTS FASTER\nby touching with 2 fingers.", tutorialStyle);
 			}
 			if (currScreen == 6) {
-				GUI.DrawTexture(new Rect(20, buttonY - boxPadding * 2, (float)(Screen.width - 40), texWidth), tutorialTextures[4], ScaleMode.ScaleToFit);
-				GUI.Label(new Rect(10, otherY, (float)(Screen.width - 20), Screen.height), "The GAME ENDS\nwhen an object lands outside of\nthe planet's gravity field.", tutorialStyle);
+				GUI.DrawTexture(new Rect(20, buttonY - boxPadding * 2, Screen.width - 40, texWidth), tutorialTextures[4], ScaleMode.ScaleToFit);
+				GUI.Label(new Rect(10, otherY, Screen.width - 20, Screen.height), "The GAME ENDS\nwhen an object lands outside of\nthe planet's gravity field.", tutorialStyle);
 			}
 			// The last page has no image, so its text is moved up four paddings into the empty
 			// space.
 			if (currScreen == 7)
-				GUI.Label(new Rect(10, otherY - boxPadding * 4, (float)(Screen.width - 20), Screen.height), "PAUSE with the BACK button.\n\nFrom there you can toggle\ngame settings, including the\noption for tilt controls!", tutorialStyle);
+				GUI.Label(new Rect(10, otherY - boxPadding * 4, Screen.width - 20, Screen.height), "PAUSE with the BACK button.\n\nFrom there you can toggle\ngame settings, including the\noption for tilt controls!", tutorialStyle);
 			// Pages before the last show Next; the last page swaps it for Main Menu.
 			if (currScreen < lastTrainingScreen) {
 				if (GUI.Button(new Rect(40, Screen.height - boxPaddingBuffered, Screen.width - 80, boxPadding), "Next", buttonStyle)) {
