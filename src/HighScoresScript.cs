@@ -4,10 +4,6 @@ using UnityEngine;
 [Serializable]
 public class HighScoresScript : MonoBehaviour
 {
-    public HighScoresScript()
-    {
-    }
-
     public virtual void Start()
     {
         // Seeds the table once: the "High Scores" flag stays 0 until this block writes it, so
@@ -51,9 +47,5 @@ public class HighScoresScript : MonoBehaviour
         }
         // True when the score entered the table at any slot.
         return enteredTable;
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -124,8 +124,4 @@ public class InputMovementScript : MonoBehaviour
     {
         return touchRotation;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -78,8 +78,4 @@ public class JunkParticlesScript : MonoBehaviour
                         style);
             }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -303,8 +303,4 @@ public class JunkScript : MonoBehaviour
         checkedForMatches = false;
         touchingMatches = new Array();
     }
-
-    public virtual void Main()
-    {
-    }
 }
