@@ -200,7 +200,7 @@ public class JunkSpawnerScript : MonoBehaviour {
 	}
 	//Increase difficulty and show new level banner
 	public virtual void LevelUp() {
-		//Decrease the minimum altitude for textured junks
+		//Raise the lowest alternate texture roll, so more junk swaps colour while falling
 		if (minAltTexture < 0)
 			minAltTexture += 0.25f;
 		//Decrease the progression timer length
